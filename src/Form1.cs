@@ -291,7 +291,7 @@ namespace JalleLor
             // Creates the compact terminal hidden, so btnMini_Click can later show it without
             // building it again.
             this.OpenMiniTerm();
-            TermConfig.LoadConfiguration();
+            TermConfig.ReadDefaultConfigFile();
             // InitializeForm reads productConfig, so it runs only after the configuration has been
             // loaded.
             this.InitializeForm();
@@ -435,8 +435,8 @@ namespace JalleLor
         {
             // Empties the collected query text so the reply to this query is not mixed with
             // earlier data.
-            int queryLength = ProcessData.globalRef.query.Length;
-            ProcessData.globalRef.query.Remove(0, queryLength);
+            int queryLength = GlobalClass.query.Length;
+            GlobalClass.query.Remove(0, queryLength);
             // txSend and SerialTest are on only while the query is sent, and both are cleared
             // right after QueryCommand returns.
             MiniTerminal.globalRef.txSend = true;

@@ -32,8 +32,8 @@ namespace JalleLor
         #region Global Var
 
         /// <summary>
-        /// Holds received text during device search; it is never reset in this code, so old data
-        /// stays in later searches.
+        /// Holds received text during device search; Auto Select empties it before each search, so
+        /// no data of an earlier search is found again.
         /// </summary>
         public static System.Text.StringBuilder query = new System.Text.StringBuilder();
         public static string savedCOMPort = "COM1";

@@ -37,7 +37,7 @@ namespace JalleLor
             if (GlobalClass.searchDevice == true)
             {
                 // Characters build up across calls because a model code can be split over several
-                // receive events; query is never cleared here.
+                // receive events; Auto Select empties query before each search.
                 GlobalClass.query.Append(convChar);
 
                 GlobalClass.foundDevice = CheckForDevice(GlobalClass.query.ToString());

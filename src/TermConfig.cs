@@ -45,6 +45,7 @@ namespace JalleLor
 		{
 			try
 			{
+				LoadConfiguration();
 			}
 			catch
 			{

@@ -1,0 +1,303 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using JalleLor.Stubs;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace JalleLor.Tests
+{
+    /// <summary>
+    /// Runs JalleLor as its starter does, the program's own entry point on a UI thread of its own
+    /// with the serial driver stand-in, and acts on it as a user would.
+    /// </summary>
+    static class App
+    {
+        static readonly TimeSpan Patience = TimeSpan.FromSeconds(15);
+        static Device device;
+        static Form1 connectedForm;
+
+        static App()
+        {
+            SerialDriver.Start();
+        }
+
+        public static Form1 Form
+        {
+            get { return Form1.globalRef; }
+        }
+
+        /// <summary>
+        /// Closes a running program and starts a new one with this settings file, or with none.
+        /// Returns the text of the message box shown while starting, if one was.
+        /// </summary>
+        public static string Start(string settings)
+        {
+            Stop();
+            Directory.CreateDirectory(Path.GetDirectoryName(SettingsFile));
+            if (settings == null)
+                File.Delete(SettingsFile);
+            else
+                File.WriteAllText(SettingsFile, settings);
+            return Restart();
+        }
+
+        /// <summary>
+        /// Closes a running program and starts a new one with the settings file as it stands.
+        /// </summary>
+        public static string Restart()
+        {
+            Stop();
+            Form1 before = Form;
+            Thread ui = new Thread(() => typeof(Form1).Assembly.EntryPoint.Invoke(null, null));
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.IsBackground = true;
+            ui.Start();
+            string shown = File.Exists(SettingsFile) ? null : Answer(DialogResult.OK);
+            // Mono marks the window as the UI thread's only once its handle is made, and the
+            // terminal has loaded its values by then.
+            WaitUntil(() => Form != before && Form.InvokeRequired);
+            return shown;
+        }
+
+        /// <summary>
+        /// Closes the program, answering its question with Yes.
+        /// </summary>
+        public static void Stop()
+        {
+            if (Form == null || Form.IsDisposed)
+                return;
+            IAsyncResult closing = Post(() => Form.Close());
+            Answer(DialogResult.Yes);
+            closing.AsyncWaitHandle.WaitOne();
+            WaitUntil(() => Form.IsDisposed);
+        }
+
+        public static string SettingsFile
+        {
+            get { return Path.Combine(Environment.GetEnvironmentVariable("HOME"), "myDportfiles", "Elladex.cfg"); }
+        }
+
+        /// <summary>
+        /// A running program connected to a stand-in device of this model, in text or hex mode,
+        /// with the display running, an empty terminal and a device that has received nothing yet.
+        /// </summary>
+        public static Device Connect(string model = "AM43", bool hex = false)
+        {
+            if (Form == null || Form.IsDisposed)
+                Start("COM1,4800,none,False");
+            if (connectedForm != Form || device.Model != model)
+            {
+                if (connectedForm == Form)
+                    Disconnect();
+                if (device != null)
+                    device.Dispose();
+                device = new Device(model);
+                Do(() => MiniTerminal.globalRef.cbxCOMport.Text = device.Port);
+                Do(() => MiniTerminal.globalRef.btnConnect.PerformClick());
+                connectedForm = Form;
+            }
+            Do(() =>
+            {
+                Find<CheckBox>(MiniTerminal.globalRef, "cbxHex").Checked = hex;
+                if (MiniTerminal.globalRef.btnPause.Text != "Pause")
+                    MiniTerminal.globalRef.btnPause.PerformClick();
+                MiniTerminal.globalRef.btnClear_Click(null, null);
+            });
+            device.Clear();
+            return device;
+        }
+
+        /// <summary>
+        /// Disconnects, and waits until the port has really closed.
+        /// </summary>
+        public static void Disconnect()
+        {
+            Do(() => MiniTerminal.globalRef.btnConnect.PerformClick());
+            WaitUntil(() => !SerialRoutines.globalRef.comPort.IsOpen);
+            connectedForm = null;
+        }
+
+        /// <summary>
+        /// Runs an action on the program's UI thread and waits for it.
+        /// </summary>
+        public static void Do(Action action)
+        {
+            Form.Invoke(action);
+        }
+
+        public static T Get<T>(Func<T> read)
+        {
+            return (T)Form.Invoke(read);
+        }
+
+        /// <summary>
+        /// Starts an action on the program's UI thread without waiting, for one that shows a
+        /// message box.
+        /// </summary>
+        public static IAsyncResult Post(Action action)
+        {
+            return Form.BeginInvoke(action);
+        }
+
+        /// <summary>
+        /// Waits for the next message box, answers it and returns its text.
+        /// </summary>
+        public static string Answer(DialogResult answer)
+        {
+            Form box = null;
+            WaitUntil(() => (box = OpenForms().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible)) != null);
+            string text = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+            box.BeginInvoke(new Action(() => box.DialogResult = answer));
+            WaitUntil(() => !box.Visible);
+            return text;
+        }
+
+        /// <summary>
+        /// The open form of this type, such as a set-up dialog that the program has shown.
+        /// </summary>
+        public static T Shown<T>() where T : Form
+        {
+            T form = null;
+            WaitUntil(() => (form = OpenForms().OfType<T>().FirstOrDefault(f => f.Visible)) != null);
+            return form;
+        }
+
+        static List<Form> OpenForms()
+        {
+            // Other threads open and close forms meanwhile; a changed collection is read again.
+            while (true)
+            {
+                try
+                {
+                    return Application.OpenForms.Cast<Form>().ToList();
+                }
+                catch (InvalidOperationException)
+                {
+                }
+            }
+        }
+
+        /// <summary>
+        /// A control of a form by its name, or else by its text.
+        /// </summary>
+        public static T Find<T>(Control parent, string nameOrText) where T : Control
+        {
+            return parent.Controls.Find(nameOrText, true).OfType<T>().FirstOrDefault()
+                ?? All(parent).OfType<T>().First(c => c.Text == nameOrText);
+        }
+
+        static IEnumerable<Control> All(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+        }
+
+        /// <summary>
+        /// Chooses a device and a command in the main window's list, and presses Send Command.
+        /// </summary>
+        public static IAsyncResult SendCommand(string device, string command)
+        {
+            Do(() =>
+            {
+                Form.cbxDevice.SelectedItem = device;
+                Find<ListBox>(Form, "lbxControls").SelectedItem = command;
+            });
+            return Post(() => Form.btnSendCmd.PerformClick());
+        }
+
+        /// <summary>
+        /// The text the main terminal shows.
+        /// </summary>
+        public static string Terminal
+        {
+            get { return Get(() => Find<TextBox>(MiniTerminal.globalRef, "tbxTerminal").Text); }
+        }
+
+        public static void WaitUntil(Func<bool> condition)
+        {
+            Stopwatch waited = Stopwatch.StartNew();
+            while (!condition())
+            {
+                Assert.True(waited.Elapsed < Patience, "timed out");
+                Thread.Sleep(20);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The stand-in device, stubs/device.py, on a socat pseudo-terminal pair of its own. Port is
+    /// the end that the program opens.
+    /// </summary>
+    sealed class Device : IDisposable
+    {
+        public readonly string Model;
+        public readonly string Port;
+        readonly string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        readonly Process socat;
+        readonly Process device;
+        readonly List<string> frames = new List<string>();
+
+        public Device(string model)
+        {
+            Model = model;
+            Port = Path.Combine(folder, "COM9");
+            Directory.CreateDirectory(folder);
+            socat = Run("socat", string.Format("pty,raw,echo=0,link={0} pty,raw,echo=0,link={1}/device", Port, folder));
+            App.WaitUntil(() => File.Exists(Port) && File.Exists(folder + "/device"));
+            device = Run("python3", string.Format("{0}/device.py {1}/device {2}", AppDomain.CurrentDomain.BaseDirectory, folder, model));
+            device.OutputDataReceived += (s, e) => { lock (frames) if (e.Data != null) frames.Add(e.Data); };
+            device.BeginOutputReadLine();
+        }
+
+        static Process Run(string program, string arguments)
+        {
+            ProcessStartInfo start = new ProcessStartInfo(program, arguments);
+            start.UseShellExecute = false;
+            start.RedirectStandardInput = true;
+            start.RedirectStandardOutput = true;
+            return Process.Start(start);
+        }
+
+        /// <summary>
+        /// Every frame received since the last Clear, in the stand-in's escapes (\r, \n).
+        /// </summary>
+        public string Received
+        {
+            get { lock (frames) return string.Concat(frames); }
+        }
+
+        public void Clear()
+        {
+            lock (frames) frames.Clear();
+        }
+
+        /// <summary>
+        /// Waits until the frames received end with this text.
+        /// </summary>
+        public void WaitFor(string text)
+        {
+            App.WaitUntil(() => Received.EndsWith(text));
+        }
+
+        /// <summary>
+        /// The device sends this line, ended by CR LF.
+        /// </summary>
+        public void Send(string line)
+        {
+            device.StandardInput.WriteLine(line);
+            device.StandardInput.Flush();
+        }
+
+        public void Dispose()
+        {
+            device.Kill();
+            socat.Kill();
+        }
+    }
+}
