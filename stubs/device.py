@@ -14,14 +14,16 @@ import time
 
 port_name, model = sys.argv[1], sys.argv[2]
 port = os.open(port_name, os.O_RDWR | os.O_NOCTTY)
-received = b''
+received = typed = b''
 while True:
-    ready, _, _ = select.select([port, sys.stdin], [], [])
-    if sys.stdin in ready:
-        line = sys.stdin.readline()
-        if not line:
+    ready, _, _ = select.select([port, 0], [], [])
+    if 0 in ready:
+        chunk = os.read(0, 4096)
+        if not chunk:
             break
-        os.write(port, line.rstrip('\n').encode('latin-1') + b'\r\n')
+        *lines, typed = (typed + chunk).split(b'\n')
+        for line in lines:
+            os.write(port, line + b'\r\n')
     if port in ready:
         frame = os.read(port, 4096)
         print(repr(frame)[2:-1], flush=True)

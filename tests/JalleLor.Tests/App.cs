@@ -219,12 +219,12 @@ namespace JalleLor.Tests
             get { return Get(() => Find<TextBox>(MiniTerminal.globalRef, "tbxTerminal").Text); }
         }
 
-        public static void WaitUntil(Func<bool> condition)
+        public static void WaitUntil(Func<bool> condition, Func<string> status = null)
         {
             Stopwatch waited = Stopwatch.StartNew();
             while (!condition())
             {
-                Assert.True(waited.Elapsed < Patience, "timed out");
+                Assert.True(waited.Elapsed < Patience, "timed out" + (status == null ? "" : ": " + status()));
                 Thread.Sleep(20);
             }
         }
@@ -282,7 +282,7 @@ namespace JalleLor.Tests
         /// </summary>
         public void WaitFor(string text)
         {
-            App.WaitUntil(() => Received.EndsWith(text));
+            App.WaitUntil(() => Received.EndsWith(text), () => Received);
         }
 
         /// <summary>
