@@ -727,6 +727,8 @@ namespace JalleLor
         {
             if (!this.INBaud.Visible)
             {
+                this.INBaud.DeviceType = "MD33";
+                this.INBaud.SetUpGUI();
                 this.INBaud.Show();
             }
         }

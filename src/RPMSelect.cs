@@ -250,7 +250,7 @@ namespace JalleLor
                 tbxFhi.Focus();
                 tbxFhi.Text = "255";
                 tbxFhi.Select(tbxFhi.Text.Length, 0);
-                RPMppr = "250";
+                RPMppr = "255";
             }
              else
             {

@@ -103,6 +103,8 @@ namespace JalleLor.Tests
                 Do(() => MiniTerminal.globalRef.btnConnect.PerformClick());
                 connectedForm = Form;
             }
+            // A query sent by an earlier test is answered and timed out first.
+            WaitUntil(() => !GlobalClass.querySent);
             Do(() =>
             {
                 Find<CheckBox>(MiniTerminal.globalRef, "cbxHex").Checked = hex;
@@ -129,12 +131,14 @@ namespace JalleLor.Tests
         /// </summary>
         public static void Do(Action action)
         {
-            Form.Invoke(action);
+            Get(() => { action(); return 0; });
         }
 
         public static T Get<T>(Func<T> read)
         {
-            return (T)Form.Invoke(read);
+            IAsyncResult done = Form.BeginInvoke(read);
+            Assert.True(done.AsyncWaitHandle.WaitOne(Patience), "the program did not answer");
+            return (T)Form.EndInvoke(done);
         }
 
         /// <summary>
@@ -199,16 +203,42 @@ namespace JalleLor.Tests
         }
 
         /// <summary>
-        /// Chooses a device and a command in the main window's list, and presses Send Command.
+        /// Chooses a device, clicks a command in the main window's list, and presses Send Command.
         /// </summary>
-        public static IAsyncResult SendCommand(string device, string command)
+        public static void SendCommand(string device, string command)
         {
             Do(() =>
             {
                 Form.cbxDevice.SelectedItem = device;
                 Find<ListBox>(Form, "lbxControls").SelectedItem = command;
+                // A click on the list enables the button again, whether the selection changed or not.
+                Form.btnSendCmd.Enabled = true;
             });
-            return Post(() => Form.btnSendCmd.PerformClick());
+            Post(() => Form.btnSendCmd.PerformClick());
+        }
+
+        /// <summary>
+        /// Ticks a check box or chooses a radio button of a form.
+        /// </summary>
+        public static void Tick(Form form, string nameOrText)
+        {
+            Do(() =>
+            {
+                ButtonBase box = Find<ButtonBase>(form, nameOrText);
+                if (box is CheckBox)
+                    ((CheckBox)box).Checked = true;
+                else
+                    ((RadioButton)box).Checked = true;
+            });
+        }
+
+        /// <summary>
+        /// Presses a button of a dialog and answers the reset prompt that follows.
+        /// </summary>
+        public static void Press(Form dialog, string button, DialogResult reset)
+        {
+            Post(() => Find<Button>(dialog, button).PerformClick());
+            Assert.Contains("You will need to reset device", Answer(reset));
         }
 
         /// <summary>
@@ -270,6 +300,11 @@ namespace JalleLor.Tests
         public string Received
         {
             get { lock (frames) return string.Concat(frames); }
+        }
+
+        public List<string> Frames
+        {
+            get { lock (frames) return frames.ToList(); }
         }
 
         public void Clear()
