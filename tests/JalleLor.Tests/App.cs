@@ -26,6 +26,7 @@ namespace JalleLor.Tests
         static App()
         {
             SerialDriver.Start();
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => device.Dispose();
         }
 
         public static Form1 Form
