@@ -26,7 +26,6 @@ namespace JalleLor.Tests
         static App()
         {
             SerialDriver.Start();
-            AppDomain.CurrentDomain.ProcessExit += (sender, e) => device.Dispose();
         }
 
         public static Form1 Form
@@ -279,7 +278,8 @@ namespace JalleLor.Tests
             Model = model;
             Port = Path.Combine(folder, "COM9");
             Directory.CreateDirectory(folder);
-            socat = Run("socat", string.Format("pty,raw,echo=0,link={0} pty,raw,echo=0,link={1}/device", Port, folder));
+            // Both end when their standard input closes, at the latest when the tests end.
+            socat = Run("sh", string.Format("-c \"socat pty,raw,echo=0,link={0} pty,raw,echo=0,link={1}/device & read end; kill $!\"", Port, folder));
             App.WaitUntil(() => File.Exists(Port) && File.Exists(folder + "/device"));
             device = Run("python3", string.Format("{0}/device.py {1}/device {2}", AppDomain.CurrentDomain.BaseDirectory, folder, model));
             device.OutputDataReceived += (s, e) => { lock (frames) if (e.Data != null) frames.Add(e.Data); };
@@ -332,8 +332,8 @@ namespace JalleLor.Tests
 
         public void Dispose()
         {
-            device.Kill();
-            socat.Kill();
+            device.StandardInput.Close();
+            socat.StandardInput.Close();
         }
     }
 }
