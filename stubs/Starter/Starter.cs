@@ -3,8 +3,8 @@
 // whenever received bytes wait. SerialDriver does that for the program's own port, so
 // SerialRoutines.comPort_DataReceived runs unchanged. Mono also refuses to set
 // ReceivedBytesThreshold (NotImplementedException), which SerialRoutines sets to 1, the
-// threshold this driver works to: the setter is patched to take the value. Starter runs the program's own entry point
-// (Program.Main) with that driver running.
+// threshold this driver works to: the setter is patched to take the value. Starter runs the
+// program's own entry point (Program.Main) with that driver running.
 using System;
 using System.IO.Ports;
 using System.Reflection;
