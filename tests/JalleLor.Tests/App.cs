@@ -73,6 +73,8 @@ namespace JalleLor.Tests
         {
             if (Form == null || Form.IsDisposed)
                 return;
+            // The query timer ends with its program, so a query still waiting would stay sent.
+            WaitUntil(() => !GlobalClass.querySent);
             IAsyncResult closing = Post(() => Form.Close());
             Answer(DialogResult.Yes);
             closing.AsyncWaitHandle.WaitOne();
@@ -301,11 +303,6 @@ namespace JalleLor.Tests
         public string Received
         {
             get { lock (frames) return string.Concat(frames); }
-        }
-
-        public List<string> Frames
-        {
-            get { lock (frames) return frames.ToList(); }
         }
 
         public void Clear()

@@ -27,6 +27,16 @@ namespace JalleLor.Tests
             });
         }
 
+        /// <summary>
+        /// The frames received, less the "@<" that these commands send first: SendData discards
+        /// what the port has not sent yet before each frame, and the next frame follows it after
+        /// 1 ms, so it reaches the device only when the port was quick enough.
+        /// </summary>
+        static string WithoutStops(Device device)
+        {
+            return device.Received.Replace("@<", "");
+        }
+
         [Fact]
         public void ChoosingADeviceFillsItsCommandList()
         {
@@ -149,8 +159,8 @@ namespace JalleLor.Tests
             Assert.Contains("cannot be greater than 9999", App.Answer(DialogResult.OK));
 
             App.Press(dialog, "btnReset", DialogResult.Yes);
-            device.WaitFor("@<@RP0042@<@RS9999@>");
-            Assert.Equal(new[] { "@<", "@", "R", "P", "0", "0", "4", "2" }, device.Frames.Take(8));
+            device.WaitFor("@>");
+            Assert.Equal("@RP0042@RS9999@>", WithoutStops(device));
         }
 
         [Fact]
@@ -164,7 +174,8 @@ namespace JalleLor.Tests
             App.Tick(dialog, "cbxA3Src");
             App.Tick(dialog, "rbnOff_A3");
             App.Press(dialog, "btnAccept", DialogResult.Yes);
-            device.WaitFor("@<@C1+@<@C3-@>");
+            device.WaitFor("@>");
+            Assert.Equal("@C1+@C3-@>", WithoutStops(device));
         }
 
         [Fact]
