@@ -24,6 +24,7 @@ namespace JalleLor
             InitializeComponent(choices);
             this.Text = title;
             lblPrompt.Text = prompt;
+            this.ClientSize = new Size(Math.Max(this.ClientSize.Width, lblPrompt.Right + 12), this.ClientSize.Height);
         }
 
         /// <summary>
