@@ -570,7 +570,10 @@ namespace JalleLor
         {
             StringBuilder builder = new StringBuilder();
 
-            CommandData = "@<";
+            if (hexMode == false)
+                CommandData = "@<";
+            else
+                CommandData = "403C";
             SerialRoutines.globalRef.SendData(CommandData);
             SerialRoutines.globalRef.BTerminal = false;
             Thread.Sleep(1);
@@ -592,7 +595,10 @@ namespace JalleLor
 
             for (int i = 0; i < 7; i++)
             {
-                CommandData = resetSend[i];
+                if (hexMode == false)
+                    CommandData = resetSend[i];
+                else
+                    CommandData = ByteArrayToHexString(StrToByteArray(resetSend[i]));
                 SerialRoutines.globalRef.SendData(CommandData);
                 builder.Append(resetSend[i]);
 
@@ -608,7 +614,10 @@ namespace JalleLor
         {
             StringBuilder builder = new StringBuilder();
 
-            CommandData = "@<";
+            if (hexMode == false)
+                CommandData = "@<";
+            else
+                CommandData = "403C";
             SerialRoutines.globalRef.SendData(CommandData);
             SerialRoutines.globalRef.BTerminal = false;
             Thread.Sleep(1);
@@ -626,7 +635,10 @@ namespace JalleLor
 
             for (int i = 0; i < 4; i++)
             {
-                CommandData = currentSrcSend[i];
+                if (hexMode == false)
+                    CommandData = currentSrcSend[i];
+                else
+                    CommandData = ByteArrayToHexString(StrToByteArray(currentSrcSend[i]));
                 SerialRoutines.globalRef.SendData(CommandData);
                 builder.Append(currentSrcSend[i]);
 

@@ -396,6 +396,7 @@ namespace JalleLor
 
         private void CurrentSource_FormClosing(object sender, FormClosingEventArgs e)
         {
+            if (e.CloseReason != CloseReason.UserClosing) return;
             // Cancel also goes through Close and lands here, so it only hides the dialog and
             // leaves the checkboxes and radio buttons as they were.
             this.Hide();

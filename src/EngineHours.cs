@@ -258,6 +258,7 @@ namespace JalleLor
         /// </summary>
         private void EngineHours_FormClosing(object sender, FormClosingEventArgs e)
         {
+            if (e.CloseReason != CloseReason.UserClosing) return;
             this.Hide();
             e.Cancel = true;
         }
@@ -327,21 +328,23 @@ namespace JalleLor
         private void tbxEHRValue_port_Leave(object sender, EventArgs e)
         {
             string resetText = tbxEHRValue_port.Text;
-            PortEHR_entry = CheckResetValue(resetText);
+            PortEHR_entry = CheckResetValue(resetText, tbxEHRValue_port);
             tbxEHRValue_port.Text = this.PortEHR_entry;
         }
 
         /// <summary>
         /// Pads a digit string to four characters: "7" gives "0007", "42" gives "0042", "123" gives
-        /// "0123". Empty input gives "0000". Above 9999 it warns and returns "9999". Input comes
-        /// only from digit-filtered boxes, but pasted text is not filtered and reaches int.Parse.
+        /// "0123". Empty input gives "0000". Above 9999, or on pasted text that is not a number, it
+        /// warns, returns "9999" and puts focus back on the entry box.
         /// </summary>
-        public string CheckResetValue(string value1)
+        public string CheckResetValue(string value1, TextBox entry)
         {
             if (string.IsNullOrEmpty(value1))
                 return "0000";
 
-            int value2 = int.Parse(value1);
+            int value2;
+            if (!int.TryParse(value1, System.Globalization.NumberStyles.None, null, out value2))
+                value2 = int.MaxValue;
 
             if (value2 <= 9999)
             {
@@ -371,8 +374,7 @@ namespace JalleLor
             }
 
             MessageBox.Show(string.Format("Reset Value cannot be greater than 9999. "), "Invalid Input", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-            // Focus goes to the port box even when the starboard box called this method.
-            tbxEHRValue_port.Focus();
+            entry.Focus();
             return "9999";
         }
 
@@ -395,7 +397,7 @@ namespace JalleLor
         private void tbxEHRValue_stbd_Leave(object sender, EventArgs e)
         {
             string resetText = tbxEHRValue_stbd.Text;
-            StbdEHR_entry = CheckResetValue(resetText);
+            StbdEHR_entry = CheckResetValue(resetText, tbxEHRValue_stbd);
             tbxEHRValue_stbd.Text = this.StbdEHR_entry;
         }    
     }

@@ -55,8 +55,10 @@ namespace JalleLor
 
         private void btnAccept_Click(object sender, EventArgs e)
         {
-            // optionSet is set only by the two radio handlers, so it is null until one of them has
-            // run.
+            // The checked button's option is worked out again for the device type the dialog was
+            // last opened for.
+            if (rbON.Checked) rbON_CheckedChanged(sender, e);
+            if (rbOFF.Checked) rbOFF_CheckedChanged(sender, e);
             CommandSendingRoutines.globalRef.ErrorMaxCommand(optionSet);
             Form1.globalRef.Enabled = true;
             this.Hide();
@@ -88,6 +90,7 @@ namespace JalleLor
         /// </summary>
         private void ErrorReport_FormClosing(object sender, FormClosingEventArgs e)
         {
+            if (e.CloseReason != CloseReason.UserClosing) return;
             this.Hide();
             e.Cancel = true;
         }

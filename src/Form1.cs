@@ -564,6 +564,7 @@ namespace JalleLor
         {
             int SelectIndex = this.lbxControls.SelectedIndex;
             int ComboIndex = this.cbxDevice.SelectedIndex;
+            if (SelectIndex < 0) return;
             Rectangle rect = this.lbxControls.GetItemRectangle(SelectIndex);
             switch (SelectIndex)
             {

@@ -225,11 +225,12 @@ namespace JalleLor
         }
 
         /// <summary>
-        /// Closing is cancelled and the form is only hidden, so the instance stays alive for later
-        /// showings through globalRef.
+        /// A user's close is cancelled and the form is only hidden, so the instance stays alive for
+        /// later showings through globalRef. Closing for exit or shutdown goes ahead.
         /// </summary>
         private void HIGHBaud_FormClosing(object sender, FormClosingEventArgs e)
         {
+            if (e.CloseReason != CloseReason.UserClosing) return;
             this.Hide();
             e.Cancel = true;
         }

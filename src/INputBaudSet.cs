@@ -58,6 +58,7 @@ namespace JalleLor
                     pnlMD33.Visible= false;
                     pnlIN1.Visible = true;
                     pnlIN2.Visible = true;
+                    cbxIN1.Visible = true;
                     // NM42(U) starts with both inputs unticked, so nothing is sent until the user
                     // ticks at least one.
                     cbxIN1.Checked = false;
@@ -68,6 +69,7 @@ namespace JalleLor
                     pnlMD33.Visible= false;
                     pnlIN1.Visible = true;
                     pnlIN2.Visible = false;
+                    cbxIN2.Checked = false;
                     // When this changes Checked, cbxIN1_CheckedChanged runs and enables the IN1
                     // rates and Set Baud. The box is then hidden, so AM43 always sends IN1 and
                     // never IN2.
@@ -199,6 +201,7 @@ namespace JalleLor
         /// </summary>
         private void INputBaudSet_FormClosing(object sender, FormClosingEventArgs e)
         {
+            if (e.CloseReason != CloseReason.UserClosing) return;
             this.Hide();
             e.Cancel = true;
 

@@ -59,6 +59,7 @@ namespace JalleLor
 
         private void LoggingForm_FormClosing(object sender, FormClosingEventArgs e)
         {
+            if (e.CloseReason != CloseReason.UserClosing) return;
             this.Hide();
             e.Cancel = true;
         }

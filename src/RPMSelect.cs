@@ -135,7 +135,8 @@ namespace JalleLor
         }
         private void RPMSelect_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Closing only hides the form and cancels the close, so the instance in globalRef
+            if (e.CloseReason != CloseReason.UserClosing) return;
+            // A user's close only hides the form and is cancelled, so the instance in globalRef
             // stays usable and keeps its selected mode and value.
             this.Hide();
             e.Cancel = true;
@@ -150,6 +151,7 @@ namespace JalleLor
 
         private void rbFhi_CheckedChanged(object sender, EventArgs e)
         {
+            if (!rbFhi.Checked) return;
             // Mode 1 needs a pulses-per-revolution value, so the text box is shown and focused for
             // entry.
             RPMmode = 0x01;
@@ -233,7 +235,9 @@ namespace JalleLor
         public void CheckPPRValue()
         {
             string strPulsePRev = tbxFhi.Text;
-            UInt16 Ppr = Convert.ToUInt16(strPulsePRev);
+            UInt16 Ppr;
+            if (!UInt16.TryParse(strPulsePRev, System.Globalization.NumberStyles.None, null, out Ppr))
+                Ppr = UInt16.MaxValue;
 
             if (strPulsePRev == "")
             {
@@ -242,8 +246,8 @@ namespace JalleLor
                 return;
             }
 
-            // The value is sent as a pulses-per-revolution count that must not exceed 255, the
-            // largest value that fits in one byte.
+            // The value is sent as a pulses-per-revolution count from 025 to 255, the largest
+            // value that fits in one byte. Text that is not a number counts as too large.
             if (Ppr > 255)
             {
                 MessageBox.Show(string.Format("RPM PPR cannot be greater than 255. "), "Invalid Input", MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -251,6 +255,14 @@ namespace JalleLor
                 tbxFhi.Text = "255";
                 tbxFhi.Select(tbxFhi.Text.Length, 0);
                 RPMppr = "255";
+            }
+            else if (Ppr < 25)
+            {
+                MessageBox.Show(string.Format("RPM PPR cannot be less than 025. "), "Invalid Input", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                tbxFhi.Focus();
+                tbxFhi.Text = "025";
+                tbxFhi.Select(tbxFhi.Text.Length, 0);
+                RPMppr = "025";
             }
              else
             {
@@ -285,7 +297,7 @@ namespace JalleLor
         private void tbxFhi_Leave(object sender, EventArgs e)
         {
             setPPRFormat();
-            // Padding runs before the range check, so "7" becomes "007" and is then accepted as 7;
+            // Padding runs before the range check, so "7" becomes "007" and is then raised to 025;
             // the check always sees a three-character string when one or two digits were typed.
             CheckPPRValue();
         }

@@ -168,17 +168,24 @@ namespace JalleLor
 			}
 			else
 			{
-				count = comPort.BytesToRead;
-			    msgBuffer = new Byte [ count ];
-			    comPort.Read(msgBuffer, 0, count);
-        	    // Hex mode passes the spaced form on directly (0x0D, 0x0A give "0D 0A ") and
-        	    // bypasses the CR/LF line splitter.
-        	    if (bTerminal) 
-     	        {
-					// convert to hex
-					ProcessIncomingData.globalRef.ProcessIncomingHexData(ByteArrayToHexString(msgBuffer));
+				try
+				{
+					count = comPort.BytesToRead;
+				    msgBuffer = new Byte [ count ];
+				    comPort.Read(msgBuffer, 0, count);
+	        	    // Hex mode passes the spaced form on directly (0x0D, 0x0A give "0D 0A ") and
+	        	    // bypasses the CR/LF line splitter.
+	        	    if (bTerminal) 
+	     	        {
+						// convert to hex
+						ProcessIncomingData.globalRef.ProcessIncomingHexData(ByteArrayToHexString(msgBuffer));
+					}
 				}
-
+				catch (System.Exception ex)
+				{
+					// A port that closes while data arrives ends the read here.
+					Console.WriteLine(ex);
+				}
 			}
 
 		}//	-----------------------------------------------
@@ -312,6 +319,7 @@ namespace JalleLor
 				            buf.Append("<LF>\r\n");
 				        else
 				            buf.Append("<LF>");
+						bCR = false;
 						break;
 				    case "0D":
         	            buf.Append("<CR>");

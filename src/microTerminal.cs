@@ -56,6 +56,7 @@ namespace JalleLor
         /// </summary>
         private void microTerminal_FormClosing(object sender, FormClosingEventArgs e)
         {
+            if (e.CloseReason != CloseReason.UserClosing) return;
             this.Hide();
             e.Cancel = true;
             Form1.globalRef.miniTermOpen = false;

@@ -59,6 +59,14 @@ namespace JalleLor.Tests
                 });
                 Assert.Equal(expected[i], list);
             }
+
+            // Choosing another device clears the chosen command; Send Command then does nothing.
+            App.Do(() =>
+            {
+                App.Find<ListBox>(App.Form, "lbxControls").SelectedIndex = 0;
+                App.Form.cbxDevice.SelectedItem = "AM43";
+                App.Form.btnSendCmd.PerformClick();
+            });
         }
 
         [Theory]
@@ -93,6 +101,11 @@ namespace JalleLor.Tests
                 }
             }
             device.WaitFor("@E1@E0@E1@E2@E+@E-");
+
+            // Off stays chosen from MD33; opened for AM43, it sends AM43's off.
+            App.SendCommand("AM43", "Error Report");
+            App.Press(App.Shown<ErrorReport>(), "btnAccept", DialogResult.No);
+            device.WaitFor("@E1@E0@E1@E2@E+@E-@E0");
         }
 
         [Fact]
@@ -143,10 +156,12 @@ namespace JalleLor.Tests
             device.WaitFor("@I3@>@I0");
         }
 
-        [Fact]
-        public void EngineHoursResetSendsEachSideAsFourDigitsOneFrameEach()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void EngineHoursResetSendsEachSideAsFourDigitsOneFrameEach(bool hex)
         {
-            Device device = App.Connect();
+            Device device = App.Connect("AM43", hex);
             App.SendCommand("RS11(B)", "Eng Hours Reset");
             EngineHours dialog = App.Shown<EngineHours>();
             App.Tick(dialog, "cbxPortEHR");
@@ -163,10 +178,12 @@ namespace JalleLor.Tests
             Assert.Equal("@RP0042@RS9999@>", WithoutStops(device));
         }
 
-        [Fact]
-        public void CurrentSourceSendsEachTickedRow()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void CurrentSourceSendsEachTickedRow(bool hex)
         {
-            Device device = App.Connect();
+            Device device = App.Connect("AM43", hex);
             App.SendCommand("RS11(B)", "Current Source On/Off");
             CurrentSource dialog = App.Shown<CurrentSource>();
             App.Tick(dialog, "cbxA1Src");
@@ -196,10 +213,9 @@ namespace JalleLor.Tests
             App.Press(dialog, "btnSetRPM", DialogResult.No);
             device.WaitFor("@R0@R1025");
 
-            // Fhi's handler runs again as Fhi is unchecked, and asks for the value again.
+            // Leaving Fhi asks for no value.
             App.Do(() => App.Form.RPMSelectSetup());
-            App.Post(() => App.Find<RadioButton>(dialog, "rbFlo").Checked = true);
-            Assert.Contains("Please enter Pulse/Rev value", App.Answer(DialogResult.OK));
+            App.Tick(dialog, "rbFlo");
             App.Press(dialog, "btnSetRPM", DialogResult.Yes);
             device.WaitFor("@R0@R1025@R2@>");
         }

@@ -53,21 +53,26 @@ namespace JalleLor.Tests
         {
             App.Connect();
             EngineHours hours = App.Form.eHours;
-            Assert.Equal("0000", App.Get(() => hours.CheckResetValue("")));
-            Assert.Equal("0007", App.Get(() => hours.CheckResetValue("7")));
-            Assert.Equal("0042", App.Get(() => hours.CheckResetValue("42")));
-            Assert.Equal("0123", App.Get(() => hours.CheckResetValue("123")));
-            Assert.Equal("9999", App.Get(() => hours.CheckResetValue("9999")));
+            TextBox port = App.Find<TextBox>(hours, "tbxEHRValue_port");
+            Assert.Equal("0000", App.Get(() => hours.CheckResetValue("", port)));
+            Assert.Equal("0007", App.Get(() => hours.CheckResetValue("7", port)));
+            Assert.Equal("0042", App.Get(() => hours.CheckResetValue("42", port)));
+            Assert.Equal("0123", App.Get(() => hours.CheckResetValue("123", port)));
+            Assert.Equal("9999", App.Get(() => hours.CheckResetValue("9999", port)));
 
-            string limited = null;
-            App.Post(() => limited = hours.CheckResetValue("10000"));
-            Assert.Contains("cannot be greater than 9999", App.Answer(DialogResult.OK));
-            App.WaitUntil(() => limited != null);
-            Assert.Equal("9999", limited);
+            // A number too long for an int, and pasted text, are limited in the same way.
+            foreach (string entry in new[] { "10000", "12345678901", "12a" })
+            {
+                string limited = null;
+                App.Post(() => limited = hours.CheckResetValue(entry, port));
+                Assert.Contains("cannot be greater than 9999", App.Answer(DialogResult.OK));
+                App.WaitUntil(() => limited != null);
+                Assert.Equal("9999", limited);
+            }
         }
 
         [Fact]
-        public void RPMPulsesPerRevArePaddedToThreeDigitsAndLimitedTo255()
+        public void RPMPulsesPerRevArePaddedToThreeDigitsAndLimitedTo025To255()
         {
             App.Connect();
             RPMSelect rpm = App.Form.rpmSet;
@@ -80,7 +85,6 @@ namespace JalleLor.Tests
                 rpm.CheckPPRValue();
             };
             Func<string, string> sent = text => App.Get(() => { enter(text); return rpm.RPMppr; });
-            Assert.Equal("007", sent("7"));
             Assert.Equal("025", sent("25"));
             Assert.Equal("255", sent("255"));
 
@@ -88,6 +92,14 @@ namespace JalleLor.Tests
             Assert.Contains("cannot be greater than 255", App.Answer(DialogResult.OK));
             App.WaitUntil(() => rpm.RPMppr == "255");
             Assert.Equal("255", App.Get(() => entry.Text));
+
+            App.Post(() => enter("7"));
+            Assert.Contains("cannot be less than 025", App.Answer(DialogResult.OK));
+            App.WaitUntil(() => rpm.RPMppr == "025");
+            Assert.Equal("025", App.Get(() => entry.Text));
+
+            App.Post(() => enter("ab"));
+            Assert.Contains("cannot be greater than 255", App.Answer(DialogResult.OK));
         }
     }
 }

@@ -1,5 +1,7 @@
 using System;
+using System.ComponentModel;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
@@ -71,6 +73,33 @@ namespace JalleLor.Tests
             App.Stop();
             Assert.True(App.Form.IsDisposed);
             Assert.Equal("COM1,9600,none,False", File.ReadAllText(App.SettingsFile));
+        }
+
+        [Fact]
+        public void DialogsClosedByTheUserHideAndDoNotHoldBackExit()
+        {
+            App.Connect();
+            App.Do(() =>
+            {
+                App.Form.ErrorReportSetup();
+                App.Form.HIGHBaudSetup("AM43");
+                App.Form.CurrentSourceSetup();
+                App.Form.EngineHourSetup();
+                App.Form.InputBaudSetup("AM43");
+                App.Form.RPMSelectSetup();
+                App.Form.MaxLengthSetup();
+                App.Form.LoggingSetup();
+                App.Form.microTerm.Show();
+            });
+            Form[] dialogs = App.Get(() => Application.OpenForms.Cast<Form>().Where(f => f != App.Form).ToArray());
+            App.Do(() => Array.ForEach(dialogs, dialog => dialog.Close()));
+            Assert.All(dialogs, dialog => Assert.False(dialog.Visible || dialog.IsDisposed));
+
+            CancelEventArgs exit = new CancelEventArgs();
+            IAsyncResult exiting = App.Post(() => Application.Exit(exit));
+            Assert.Contains("will shutdown.  Are you sure?", App.Answer(DialogResult.Yes));
+            exiting.AsyncWaitHandle.WaitOne();
+            Assert.False(exit.Cancel);
         }
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.IO.Ports;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -77,6 +79,13 @@ namespace JalleLor.Tests
             Device device = App.Connect(hex: true);
             device.Send("AB");
             App.WaitUntil(() => App.Terminal == "41 42 0D 0A ");
+
+            // The driver reports data as the port closes.
+            App.Disconnect();
+            object chars = typeof(SerialDataReceivedEventArgs).GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance,
+                null, new[] { typeof(SerialData) }, null).Invoke(new object[] { SerialData.Chars });
+            typeof(SerialRoutines).GetMethod("comPort_DataReceived", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(SerialRoutines.globalRef, new[] { null, chars });
         }
 
         [Fact]
