@@ -91,7 +91,8 @@ namespace JalleLor.Tests
                 App.Form.LoggingSetup();
                 App.Form.microTerm.Show();
             });
-            Form[] dialogs = App.Get(() => Application.OpenForms.Cast<Form>().Where(f => f != App.Form).ToArray());
+            // Forms still open from a program that an earlier test closed belong to its ended thread.
+            Form[] dialogs = App.Get(() => Application.OpenForms.Cast<Form>().Where(f => f != App.Form && !f.InvokeRequired).ToArray());
             App.Do(() => Array.ForEach(dialogs, dialog => dialog.Close()));
             Assert.All(dialogs, dialog => Assert.False(dialog.Visible || dialog.IsDisposed));
 
