@@ -277,10 +277,10 @@ namespace JalleLor
 
         private void tbxFhi_KeyPress(object sender, KeyPressEventArgs e)
         {
-            if (e.KeyChar == (char)8)
+            if (e.KeyChar == (char)Keys.Back)
                 return;
 
-            if (e.KeyChar == (char)13)
+            if (e.KeyChar == (char)Keys.Enter)
             {
                 // Moving focus to the Set button raises Leave on the text box, so Enter formats
                 // and checks the value just as tabbing away does.
@@ -288,9 +288,9 @@ namespace JalleLor
             }
                 
 
-                // Only the digits 0-9 (character codes 48-57) reach the text box; backspace has
-                // already returned above, and Enter is suppressed here after it moves focus.
-                if ((e.KeyChar < (char)48 || e.KeyChar > (char)57) | (e.KeyChar == (char)(8)))
+                // Only the digits 0-9 reach the text box; backspace has already returned above,
+                // and Enter is suppressed here after it moves focus.
+                if ((e.KeyChar < '0' || e.KeyChar > '9') | (e.KeyChar == (char)Keys.Back))
                 e.Handled = true;
         }
 
