@@ -707,13 +707,12 @@ namespace JalleLor
 
             for (int i = 0; i <= hexString.Length - 2; i += 2)
             {
-                string hs = string.Empty;
-                hs = hexString.Substring(i, 2);
+                string hs = hexString.Substring(i, 2);
                 sb.Append(System.Convert.ToString(System.Convert.ToChar(int.Parse(hs, NumberStyles.HexNumber))));
 
             }
 
-            return sb.ToString(); ;
+            return sb.ToString();
         }
 
         /// <summary>

@@ -328,8 +328,7 @@ namespace JalleLor
 
         public void InitializeMonitor()
         {
-            Form[] all = new Form[] { this.microTerm };
-            this.neFormArray = all;
+            this.neFormArray = new Form[] { this.microTerm };
         }
 
         /// <summary>
@@ -340,17 +339,16 @@ namespace JalleLor
         /// </summary>
         private void InitializeForm()
         {
-            string productConfig = this.productConfig;
-            if (productConfig != null)
+            if (this.productConfig != null)
             {
-                if (productConfig == "none")
+                if (this.productConfig == "none")
                 {
                     this.lbxControls.Items.Clear();
                     this.lbxControls.Enabled = false;
                     this.cbxDevice.SelectedIndex = 0;
                     return;
                 }
-                if (productConfig == "NM42(U)")
+                if (this.productConfig == "NM42(U)")
                 {
                     this.lbxControls.Items.Clear();
                     this.lbxControls.Enabled = true;
@@ -360,7 +358,7 @@ namespace JalleLor
                     this.lbxControls.SelectedIndex = 0;
                     return;
                 }
-                if (productConfig == "AM43")
+                if (this.productConfig == "AM43")
                 {
                     this.lbxControls.Items.Clear();
                     this.lbxControls.Enabled = true;
@@ -372,7 +370,7 @@ namespace JalleLor
                 }
                 // The stored name is "RS11", while the combo box item and GetDeviceFromIndex use
                 // "RS11(B)"; this comparison only matches the short form.
-                if (productConfig == "RS11")
+                if (this.productConfig == "RS11")
                 {
                     this.lbxControls.Items.Clear();
                     this.lbxControls.Enabled = true;
@@ -382,7 +380,7 @@ namespace JalleLor
                     this.lbxControls.SelectedIndex = 0;
                     return;
                 }
-                if (productConfig == "MD33")
+                if (this.productConfig == "MD33")
                 {
                     this.lbxControls.Items.Clear();
                     this.lbxControls.Enabled = true;
@@ -435,8 +433,7 @@ namespace JalleLor
         {
             // Empties the collected query text so the reply to this query is not mixed with
             // earlier data.
-            int queryLength = GlobalClass.query.Length;
-            GlobalClass.query.Remove(0, queryLength);
+            GlobalClass.query.Remove(0, GlobalClass.query.Length);
             // txSend and SerialTest are on only while the query is sent, and both are cleared
             // right after QueryCommand returns.
             MiniTerminal.globalRef.txSend = true;
@@ -565,7 +562,6 @@ namespace JalleLor
             int SelectIndex = this.lbxControls.SelectedIndex;
             int ComboIndex = this.cbxDevice.SelectedIndex;
             if (SelectIndex < 0) return;
-            Rectangle rect = this.lbxControls.GetItemRectangle(SelectIndex);
             switch (SelectIndex)
             {
                 case 0:
@@ -594,31 +590,27 @@ namespace JalleLor
                     break;
 
                 case 4:
+                    if (ComboIndex == 3)
                     {
-                        string DevSel = this.GetDeviceFromIndex(ComboIndex);
-                        if (ComboIndex == 3)
-                        {
-                            this.InstChangeSetup();
-                        }
-                        else
-                        {
-                            this.HIGHBaudSetup(DevSel);
-                        }
-                        break;
+                        this.InstChangeSetup();
                     }
+                    else
+                    {
+                        this.HIGHBaudSetup(this.GetDeviceFromIndex(ComboIndex));
+                    }
+                    break;
+
                 case 5:
+                    if (ComboIndex == 3)
                     {
-                        string DevSel2 = this.GetDeviceFromIndex(ComboIndex);
-                        if (ComboIndex == 3)
-                        {
-                            this.CurrentSourceSetup();
-                        }
-                        else
-                        {
-                            this.InputBaudSetup(DevSel2);
-                        }
-                        break;
+                        this.CurrentSourceSetup();
                     }
+                    else
+                    {
+                        this.InputBaudSetup(this.GetDeviceFromIndex(ComboIndex));
+                    }
+                    break;
+
                 case 6:
                     // At index 6, RS11 and MD33 list "Port PPR", NM42 lists "Max Length" and AM43
                     // lists "OutTLK Switch".
@@ -885,29 +877,22 @@ namespace JalleLor
                 switch (i)
                 {
                     case 0:
-                        {
-                            string result = "$RRRRRRRRRRRRRRRRRRRRRRRRRRRRRRRRRRRRRRRRRRRRR";
-                            this.CommandData = result + "\r\n";
-                            SerialRoutines.globalRef.SendData(this.CommandData);
-                            Thread.Sleep(500);
-                            break;
-                        }
+                        this.CommandData = "$RRRRRRRRRRRRRRRRRRRRRRRRRRRRRRRRRRRRRRRRRRRRR" + "\r\n";
+                        SerialRoutines.globalRef.SendData(this.CommandData);
+                        Thread.Sleep(500);
+                        break;
+
                     case 1:
-                        {
-                            string result2 = "$EEEEEEEEEEEEEEEEEEEEEEEEEEEEEEEEEEEEEEEEEEEE";
-                            this.CommandData = result2 + "\r\n";
-                            SerialRoutines.globalRef.SendData(this.CommandData);
-                            Thread.Sleep(500);
-                            break;
-                        }
+                        this.CommandData = "$EEEEEEEEEEEEEEEEEEEEEEEEEEEEEEEEEEEEEEEEEEEE" + "\r\n";
+                        SerialRoutines.globalRef.SendData(this.CommandData);
+                        Thread.Sleep(500);
+                        break;
+
                     case 2:
-                        {
-                            string result3 = "$TTTTTTTTTTTTTTTTTTTTTTTTTTTTTTTTTTTTTTTTTTTTT";
-                            this.CommandData = result3 + "\r\n";
-                            SerialRoutines.globalRef.SendData(this.CommandData);
-                            Thread.Sleep(500);
-                            break;
-                        }
+                        this.CommandData = "$TTTTTTTTTTTTTTTTTTTTTTTTTTTTTTTTTTTTTTTTTTTTT" + "\r\n";
+                        SerialRoutines.globalRef.SendData(this.CommandData);
+                        Thread.Sleep(500);
+                        break;
                 }
             }
             this.TalkTimer.Stop();

@@ -283,11 +283,11 @@ namespace JalleLor
 	            // 0xA5 & 15 = 5, so the pair is "A5".
 	            b >>=4;
 	            b&=15;
-	            str.Append(hexDigits[(int) b]);
+	            str.Append(hexDigits[b]);
 
 	            //Get lo nibble			
 	            b=(byte)(bytes[i] & 15); 
-	            str.Append(hexDigits[(int) b]);
+	            str.Append(hexDigits[b]);
 			    //iterate the next in the array
 				++i;
 			}
