@@ -35,44 +35,44 @@ namespace JalleLor
         /// </summary>
         private void InitializeComponent()
         {
-            this.pnlIN2 = new System.Windows.Forms.Panel();
+            this.pnlA2 = new System.Windows.Forms.Panel();
             this.cbxA2Src = new System.Windows.Forms.CheckBox();
             this.lblA2 = new System.Windows.Forms.Label();
             this.rbnOff_A2 = new System.Windows.Forms.RadioButton();
             this.rbnOn_A2 = new System.Windows.Forms.RadioButton();
-            this.pnlIN1 = new System.Windows.Forms.Panel();
+            this.pnlA1 = new System.Windows.Forms.Panel();
             this.cbxA1Src = new System.Windows.Forms.CheckBox();
             this.lblA1 = new System.Windows.Forms.Label();
             this.rbnOff_A1 = new System.Windows.Forms.RadioButton();
             this.rbnOn_A1 = new System.Windows.Forms.RadioButton();
-            this.panel1 = new System.Windows.Forms.Panel();
+            this.pnlA4 = new System.Windows.Forms.Panel();
             this.cbxA4Src = new System.Windows.Forms.CheckBox();
             this.lblA4 = new System.Windows.Forms.Label();
             this.rbnOff_A4 = new System.Windows.Forms.RadioButton();
             this.rbnOn_A4 = new System.Windows.Forms.RadioButton();
-            this.panel2 = new System.Windows.Forms.Panel();
+            this.pnlA3 = new System.Windows.Forms.Panel();
             this.cbxA3Src = new System.Windows.Forms.CheckBox();
             this.lblA3 = new System.Windows.Forms.Label();
             this.rbnOff_A3 = new System.Windows.Forms.RadioButton();
             this.rbnOn_A3 = new System.Windows.Forms.RadioButton();
             this.btnCancel = new System.Windows.Forms.Button();
             this.btnAccept = new System.Windows.Forms.Button();
-            this.pnlIN2.SuspendLayout();
-            this.pnlIN1.SuspendLayout();
-            this.panel1.SuspendLayout();
-            this.panel2.SuspendLayout();
+            this.pnlA2.SuspendLayout();
+            this.pnlA1.SuspendLayout();
+            this.pnlA4.SuspendLayout();
+            this.pnlA3.SuspendLayout();
             this.SuspendLayout();
             // 
-            // pnlIN2
+            // pnlA2
             // 
-            this.pnlIN2.Controls.Add(this.cbxA2Src);
-            this.pnlIN2.Controls.Add(this.lblA2);
-            this.pnlIN2.Controls.Add(this.rbnOff_A2);
-            this.pnlIN2.Controls.Add(this.rbnOn_A2);
-            this.pnlIN2.Location = new System.Drawing.Point(12, 40);
-            this.pnlIN2.Name = "pnlIN2";
-            this.pnlIN2.Size = new System.Drawing.Size(191, 29);
-            this.pnlIN2.TabIndex = 12;
+            this.pnlA2.Controls.Add(this.cbxA2Src);
+            this.pnlA2.Controls.Add(this.lblA2);
+            this.pnlA2.Controls.Add(this.rbnOff_A2);
+            this.pnlA2.Controls.Add(this.rbnOn_A2);
+            this.pnlA2.Location = new System.Drawing.Point(12, 40);
+            this.pnlA2.Name = "pnlA2";
+            this.pnlA2.Size = new System.Drawing.Size(191, 29);
+            this.pnlA2.TabIndex = 12;
             // 
             // cbxA2Src
             // 
@@ -121,16 +121,16 @@ namespace JalleLor
             this.rbnOn_A2.UseVisualStyleBackColor = true;
             this.rbnOn_A2.CheckedChanged += new System.EventHandler(this.rbnOn_A2_CheckedChanged);
             // 
-            // pnlIN1
+            // pnlA1
             // 
-            this.pnlIN1.Controls.Add(this.cbxA1Src);
-            this.pnlIN1.Controls.Add(this.lblA1);
-            this.pnlIN1.Controls.Add(this.rbnOff_A1);
-            this.pnlIN1.Controls.Add(this.rbnOn_A1);
-            this.pnlIN1.Location = new System.Drawing.Point(12, 12);
-            this.pnlIN1.Name = "pnlIN1";
-            this.pnlIN1.Size = new System.Drawing.Size(191, 29);
-            this.pnlIN1.TabIndex = 13;
+            this.pnlA1.Controls.Add(this.cbxA1Src);
+            this.pnlA1.Controls.Add(this.lblA1);
+            this.pnlA1.Controls.Add(this.rbnOff_A1);
+            this.pnlA1.Controls.Add(this.rbnOn_A1);
+            this.pnlA1.Location = new System.Drawing.Point(12, 12);
+            this.pnlA1.Name = "pnlA1";
+            this.pnlA1.Size = new System.Drawing.Size(191, 29);
+            this.pnlA1.TabIndex = 13;
             // 
             // cbxA1Src
             // 
@@ -179,16 +179,16 @@ namespace JalleLor
             this.rbnOn_A1.UseVisualStyleBackColor = true;
             this.rbnOn_A1.CheckedChanged += new System.EventHandler(this.rbnOn_A1_CheckedChanged);
             // 
-            // panel1
+            // pnlA4
             // 
-            this.panel1.Controls.Add(this.cbxA4Src);
-            this.panel1.Controls.Add(this.lblA4);
-            this.panel1.Controls.Add(this.rbnOff_A4);
-            this.panel1.Controls.Add(this.rbnOn_A4);
-            this.panel1.Location = new System.Drawing.Point(12, 97);
-            this.panel1.Name = "panel1";
-            this.panel1.Size = new System.Drawing.Size(191, 29);
-            this.panel1.TabIndex = 14;
+            this.pnlA4.Controls.Add(this.cbxA4Src);
+            this.pnlA4.Controls.Add(this.lblA4);
+            this.pnlA4.Controls.Add(this.rbnOff_A4);
+            this.pnlA4.Controls.Add(this.rbnOn_A4);
+            this.pnlA4.Location = new System.Drawing.Point(12, 97);
+            this.pnlA4.Name = "pnlA4";
+            this.pnlA4.Size = new System.Drawing.Size(191, 29);
+            this.pnlA4.TabIndex = 14;
             // 
             // cbxA4Src
             // 
@@ -237,16 +237,16 @@ namespace JalleLor
             this.rbnOn_A4.UseVisualStyleBackColor = true;
             this.rbnOn_A4.CheckedChanged += new System.EventHandler(this.rbnOn_A4_CheckedChanged);
             // 
-            // panel2
+            // pnlA3
             // 
-            this.panel2.Controls.Add(this.cbxA3Src);
-            this.panel2.Controls.Add(this.lblA3);
-            this.panel2.Controls.Add(this.rbnOff_A3);
-            this.panel2.Controls.Add(this.rbnOn_A3);
-            this.panel2.Location = new System.Drawing.Point(12, 69);
-            this.panel2.Name = "panel2";
-            this.panel2.Size = new System.Drawing.Size(191, 29);
-            this.panel2.TabIndex = 15;
+            this.pnlA3.Controls.Add(this.cbxA3Src);
+            this.pnlA3.Controls.Add(this.lblA3);
+            this.pnlA3.Controls.Add(this.rbnOff_A3);
+            this.pnlA3.Controls.Add(this.rbnOn_A3);
+            this.pnlA3.Location = new System.Drawing.Point(12, 69);
+            this.pnlA3.Name = "pnlA3";
+            this.pnlA3.Size = new System.Drawing.Size(191, 29);
+            this.pnlA3.TabIndex = 15;
             // 
             // cbxA3Src
             // 
@@ -324,44 +324,44 @@ namespace JalleLor
             this.ClientSize = new System.Drawing.Size(215, 163);
             this.Controls.Add(this.btnCancel);
             this.Controls.Add(this.btnAccept);
-            this.Controls.Add(this.panel1);
-            this.Controls.Add(this.pnlIN2);
-            this.Controls.Add(this.pnlIN1);
-            this.Controls.Add(this.panel2);
+            this.Controls.Add(this.pnlA4);
+            this.Controls.Add(this.pnlA2);
+            this.Controls.Add(this.pnlA1);
+            this.Controls.Add(this.pnlA3);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
             this.Name = "CurrentSource";
             this.Text = "Current Source Set";
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.CurrentSource_FormClosing);
-            this.pnlIN2.ResumeLayout(false);
-            this.pnlIN2.PerformLayout();
-            this.pnlIN1.ResumeLayout(false);
-            this.pnlIN1.PerformLayout();
-            this.panel1.ResumeLayout(false);
-            this.panel1.PerformLayout();
-            this.panel2.ResumeLayout(false);
-            this.panel2.PerformLayout();
+            this.pnlA2.ResumeLayout(false);
+            this.pnlA2.PerformLayout();
+            this.pnlA1.ResumeLayout(false);
+            this.pnlA1.PerformLayout();
+            this.pnlA4.ResumeLayout(false);
+            this.pnlA4.PerformLayout();
+            this.pnlA3.ResumeLayout(false);
+            this.pnlA3.PerformLayout();
             this.ResumeLayout(false);
 
         }
 
         #endregion
 
-        private System.Windows.Forms.Panel pnlIN2;
+        private System.Windows.Forms.Panel pnlA2;
         private System.Windows.Forms.CheckBox cbxA2Src;
         private System.Windows.Forms.Label lblA2;
         private System.Windows.Forms.RadioButton rbnOff_A2;
         private System.Windows.Forms.RadioButton rbnOn_A2;
-        private System.Windows.Forms.Panel pnlIN1;
+        private System.Windows.Forms.Panel pnlA1;
         private System.Windows.Forms.CheckBox cbxA1Src;
         private System.Windows.Forms.Label lblA1;
         private System.Windows.Forms.RadioButton rbnOff_A1;
         private System.Windows.Forms.RadioButton rbnOn_A1;
-        private System.Windows.Forms.Panel panel1;
+        private System.Windows.Forms.Panel pnlA4;
         private System.Windows.Forms.CheckBox cbxA4Src;
         private System.Windows.Forms.Label lblA4;
         private System.Windows.Forms.RadioButton rbnOff_A4;
         private System.Windows.Forms.RadioButton rbnOn_A4;
-        private System.Windows.Forms.Panel panel2;
+        private System.Windows.Forms.Panel pnlA3;
         private System.Windows.Forms.CheckBox cbxA3Src;
         private System.Windows.Forms.Label lblA3;
         private System.Windows.Forms.RadioButton rbnOff_A3;

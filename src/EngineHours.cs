@@ -12,10 +12,10 @@ namespace JalleLor
     public class EngineHours : Form
     {
         private IContainer components = null;
-        private Panel pnlIN2;
+        private Panel pnlStbd;
         private CheckBox cbxStbdEHR;
         private Label lblStbd;
-        private Panel pnlIN1;
+        private Panel pnlPort;
         private CheckBox cbxPortEHR;
         private Label lblPort;
         private TextBox tbxEHRValue_stbd;
@@ -54,27 +54,27 @@ namespace JalleLor
 
         private void InitializeComponent()
         {
-            this.pnlIN2 = new System.Windows.Forms.Panel();
+            this.pnlStbd = new System.Windows.Forms.Panel();
             this.cbxStbdEHR = new System.Windows.Forms.CheckBox();
             this.lblStbd = new System.Windows.Forms.Label();
-            this.pnlIN1 = new System.Windows.Forms.Panel();
+            this.pnlPort = new System.Windows.Forms.Panel();
             this.cbxPortEHR = new System.Windows.Forms.CheckBox();
             this.lblPort = new System.Windows.Forms.Label();
             this.tbxEHRValue_port = new System.Windows.Forms.TextBox();
             this.tbxEHRValue_stbd = new System.Windows.Forms.TextBox();
             this.btnCancel = new System.Windows.Forms.Button();
             this.btnReset = new System.Windows.Forms.Button();
-            this.pnlIN2.SuspendLayout();
-            this.pnlIN1.SuspendLayout();
+            this.pnlStbd.SuspendLayout();
+            this.pnlPort.SuspendLayout();
             this.SuspendLayout();
-            // pnlIN2
-            this.pnlIN2.Controls.Add(this.tbxEHRValue_stbd);
-            this.pnlIN2.Controls.Add(this.cbxStbdEHR);
-            this.pnlIN2.Controls.Add(this.lblStbd);
-            this.pnlIN2.Location = new System.Drawing.Point(12, 40);
-            this.pnlIN2.Name = "pnlIN2";
-            this.pnlIN2.Size = new System.Drawing.Size(110, 29);
-            this.pnlIN2.TabIndex = 7;
+            // pnlStbd
+            this.pnlStbd.Controls.Add(this.tbxEHRValue_stbd);
+            this.pnlStbd.Controls.Add(this.cbxStbdEHR);
+            this.pnlStbd.Controls.Add(this.lblStbd);
+            this.pnlStbd.Location = new System.Drawing.Point(12, 40);
+            this.pnlStbd.Name = "pnlStbd";
+            this.pnlStbd.Size = new System.Drawing.Size(110, 29);
+            this.pnlStbd.TabIndex = 7;
             // cbxStbdEHR
             this.cbxStbdEHR.AutoSize = true;
             this.cbxStbdEHR.Location = new System.Drawing.Point(3, 7);
@@ -92,14 +92,14 @@ namespace JalleLor
             this.lblStbd.Size = new System.Drawing.Size(34, 15);
             this.lblStbd.TabIndex = 1;
             this.lblStbd.Text = "Stbd:";
-            // pnlIN1
-            this.pnlIN1.Controls.Add(this.tbxEHRValue_port);
-            this.pnlIN1.Controls.Add(this.cbxPortEHR);
-            this.pnlIN1.Controls.Add(this.lblPort);
-            this.pnlIN1.Location = new System.Drawing.Point(12, 12);
-            this.pnlIN1.Name = "pnlIN1";
-            this.pnlIN1.Size = new System.Drawing.Size(110, 29);
-            this.pnlIN1.TabIndex = 11;
+            // pnlPort
+            this.pnlPort.Controls.Add(this.tbxEHRValue_port);
+            this.pnlPort.Controls.Add(this.cbxPortEHR);
+            this.pnlPort.Controls.Add(this.lblPort);
+            this.pnlPort.Location = new System.Drawing.Point(12, 12);
+            this.pnlPort.Name = "pnlPort";
+            this.pnlPort.Size = new System.Drawing.Size(110, 29);
+            this.pnlPort.TabIndex = 11;
             // cbxPortEHR
             this.cbxPortEHR.AutoSize = true;
             this.cbxPortEHR.Location = new System.Drawing.Point(3, 8);
@@ -162,16 +162,16 @@ namespace JalleLor
             this.ClientSize = new System.Drawing.Size(145, 117);
             this.Controls.Add(this.btnCancel);
             this.Controls.Add(this.btnReset);
-            this.Controls.Add(this.pnlIN2);
-            this.Controls.Add(this.pnlIN1);
+            this.Controls.Add(this.pnlStbd);
+            this.Controls.Add(this.pnlPort);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
             this.Name = "EngineHours";
             this.Text = "Engine Hours Reset";
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.EngineHours_FormClosing);
-            this.pnlIN2.ResumeLayout(false);
-            this.pnlIN2.PerformLayout();
-            this.pnlIN1.ResumeLayout(false);
-            this.pnlIN1.PerformLayout();
+            this.pnlStbd.ResumeLayout(false);
+            this.pnlStbd.PerformLayout();
+            this.pnlPort.ResumeLayout(false);
+            this.pnlPort.PerformLayout();
             this.ResumeLayout(false);
         }
 
